@@ -95,7 +95,7 @@ namespace PelvoZa.libSvBingMapsMultiShape
             // Sorting by latitude and then longitude puts equal points next to each other so they
             // can be compared pairwise.
             List<PointDTO> sortedList = pointList.OrderBy(p => p.latitude).ThenBy(p => p.longitude).ToList<PointDTO>();
-            for (int i = 1; i < sortedList.Count - 1; i++)
+            for (int i = 0; i < sortedList.Count - 1; i++)
             {
 
                 if (sortedList[i].Compare(sortedList[i + 1]))
