@@ -102,7 +102,7 @@ namespace PelvoZa.libSvBingMapsMultiShape
                 {
                     // Full reprojection runs only when the first ring has at least one point;
                     // other levels reuse ProjectedPoints and only move the origin.
-                    if (pendingUpdate == ProjectionUpdateLevel.Full && Vertices.Count > 0 && Vertices[0].Count > 0)
+                    if ((pendingUpdate & ProjectionUpdateLevel.Full) == ProjectionUpdateLevel.Full && Vertices.Count > 0 && Vertices[0].Count > 0)
                     {
                         List<PointCollection> pointsList = new List<PointCollection>();
                         List<PointCollection> projectedPointsList = new List<PointCollection>();
@@ -150,8 +150,8 @@ namespace PelvoZa.libSvBingMapsMultiShape
                 }
                 else if (ProjectedPoints != null)
                 {
-                    // With no vertices left, clearing the points empties what is drawn.
-                    ProjectedPoints.Clear();
+                    // With no vertices left, an empty point list empties what is drawn.
+                    ProjectedPoints = new List<PointCollection>();
                 }
                 pendingUpdate = ProjectionUpdateLevel.None;
             }
