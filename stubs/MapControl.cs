@@ -68,19 +68,13 @@ namespace Microsoft.Maps.MapControl
 
         protected override Size MeasureOverride(Size availableSize)
         {
-            foreach (UIElement child in Children)
-            {
-                child.Measure(availableSize);
-            }
+            Children.Measure(availableSize);
             return availableSize;
         }
 
         protected override Size ArrangeOverride(Size finalSize)
         {
-            foreach (UIElement child in Children)
-            {
-                child.Arrange(new Rect(0, 0, finalSize.Width, finalSize.Height));
-            }
+            Children.Arrange(finalSize);
             return finalSize;
         }
     }
@@ -145,19 +139,13 @@ namespace Microsoft.Maps.MapControl.Core
 
         protected override Size MeasureOverride(Size availableSize)
         {
-            foreach (UIElement child in Children)
-            {
-                child.Measure(ViewportSize);
-            }
+            Children.Measure(ViewportSize);
             return ViewportSize;
         }
 
         protected override Size ArrangeOverride(Size finalSize)
         {
-            foreach (UIElement child in Children)
-            {
-                child.Arrange(new Rect(0, 0, Width, Height));
-            }
+            Children.Arrange(ViewportSize);
             return finalSize;
         }
     }

@@ -234,6 +234,24 @@ namespace System.Windows.Controls
                 element.Parent = owner;
             }
         }
+
+        // Layout of a panel-like owner: every child measured with the same size, and arranged over
+        // it from (0, 0).
+        internal void Measure(Size availableSize)
+        {
+            foreach (UIElement child in this)
+            {
+                child.Measure(availableSize);
+            }
+        }
+
+        internal void Arrange(Size finalSize)
+        {
+            foreach (UIElement child in this)
+            {
+                child.Arrange(new Rect(0, 0, finalSize.Width, finalSize.Height));
+            }
+        }
     }
 }
 
