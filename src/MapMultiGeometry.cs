@@ -30,6 +30,8 @@ namespace PelvoZa.libSvBingMapsMultiShape
                     }
                     Vertices.Add(locationCollection);
                 }   
+                // A new list fires the change callback, which listens to every ring and reprojects.
+                Vertices = new List<LocationCollection>(Vertices);
             }
             
         }
@@ -46,6 +48,8 @@ namespace PelvoZa.libSvBingMapsMultiShape
                 {
                     Vertices.Add(locationCollection);
                 }
+                // A new list fires the change callback, which listens to every ring and reprojects.
+                Vertices = new List<LocationCollection>(Vertices);
             }
         }
         public override IList<PointCollection> ProjectedPoints

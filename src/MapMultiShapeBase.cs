@@ -98,7 +98,7 @@ namespace PelvoZa.libSvBingMapsMultiShape
             MapBase map = ParentMap;
             if (pendingUpdate != ProjectionUpdateLevel.None)
             {
-                if (Vertices != null)
+                if (Vertices != null && Vertices.Count > 0)
                 {
                     // Full reprojection runs only when the first ring has at least one point;
                     // other levels reuse ProjectedPoints and only move the origin.

@@ -76,13 +76,24 @@ namespace PelvoZa.libSvBingMapsMultiShape.Tests
             polygons.AddPolygonVertices(new List<LocationCollection> { open, closed });
             MapMultiGeometry lines = new MapMultiGeometry();
             lines.AddPolylineVertices(new List<LocationCollection> { Ring(10, 0, 10, 90, -10, 90) });
-            Host(polygons);
-            Host(lines);
+            Map polygonsMap = Host(polygons);
+            Map linesMap = Host(lines);
 
             Assert.Equal(5, open.Count);
             Assert.Equal(4, closed.Count);
             Assert.Equal(new[] { "0,0 256,0 256,57.18 0,57.18 0,0", "85.33,14.35 170.67,14.35 170.67,42.83 85.33,14.35" }, Figures(polygons));
             Assert.Equal(new[] { "0,0 256,0 256,57.18" }, Figures(lines));
+
+            // Rings added after the first layout are drawn, and edits to them are followed.
+            polygons.AddPolygonVertices(new List<LocationCollection> { Ring(5, 30, 5, 60, -5, 60) });
+            lines.AddPolylineVertices(new List<LocationCollection> { Ring(5, 30, 5, 60) });
+            polygonsMap.UpdateLayout();
+            linesMap.UpdateLayout();
+            Assert.Equal(3, Figures(polygons).Length);
+            Assert.Equal("85.33,14.35 170.67,14.35", Figures(lines)[1]);
+            lines.Vertices[1].Add(new Location(-5, 60));
+            linesMap.UpdateLayout();
+            Assert.Equal("85.33,14.35 170.67,14.35 170.67,42.83", Figures(lines)[1]);
         }
 
         [Fact]
@@ -108,6 +119,12 @@ namespace PelvoZa.libSvBingMapsMultiShape.Tests
             Assert.Equal("170.67,28.7 341.33,28.7 341.33,85.66 170.67,85.66 170.67,28.7", Figures(polygon)[1]);
 
             polygon.Vertices = null;
+            map.UpdateLayout();
+            Assert.Empty(Figures(polygon));
+
+            polygon.Vertices = Rings();
+            map.UpdateLayout();
+            polygon.Vertices = new List<LocationCollection>();
             map.UpdateLayout();
             Assert.Empty(Figures(polygon));
         }
