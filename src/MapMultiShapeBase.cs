@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
@@ -66,17 +65,17 @@ namespace PelvoZa.libSvBingMapsMultiShape
                 List<LocationCollection> oldLocations = ea.OldValue as List<LocationCollection>;
                 if (oldLocations != null)
                 {
-                    foreach (var l1 in oldLocations)
+                    foreach (var ring in oldLocations)
                     {
-                        (l1 as ObservableCollection<Location>).CollectionChanged -= shape.Locations_CollectionChanged;
+                        ring.CollectionChanged -= shape.Locations_CollectionChanged;
                     }
                 }
                 List<LocationCollection> newLocations = ea.NewValue as List<LocationCollection>;
                 if (newLocations != null)
                 {
-                    foreach (var l2 in newLocations)
+                    foreach (var ring in newLocations)
                     {
-                        (l2 as ObservableCollection<Location>).CollectionChanged += shape.Locations_CollectionChanged;
+                        ring.CollectionChanged += shape.Locations_CollectionChanged;
                     }
                 }
                 // Any replacement of the ring list forces a full recompute, even when the list is
