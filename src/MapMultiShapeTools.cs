@@ -38,18 +38,18 @@ namespace PelvoZa.libSvBingMapsMultiShape
             MapMultiShapeDTO resultShape = new MapMultiShapeDTO();
             resultShape.shapeType = shp.shapeType;
             resultShape.shapeList = new List<MapMultiShapeEntryDTO>();
-            foreach (var e in shp.shapeList)
+            foreach (var entry in shp.shapeList)
             {
-                MapMultiShapeEntryDTO newRing = new MapMultiShapeEntryDTO();
-                newRing.shapeType = e.shapeType;
-                newRing.ExteriorRing = ReduceRingPointsByZoomLevel(e.ExteriorRing, zoomLevel);
-                newRing.InteriorRings = new List<List<PointDTO>>();
-                foreach (var i in e.InteriorRings)
+                MapMultiShapeEntryDTO newEntry = new MapMultiShapeEntryDTO();
+                newEntry.shapeType = entry.shapeType;
+                newEntry.ExteriorRing = ReduceRingPointsByZoomLevel(entry.ExteriorRing, zoomLevel);
+                newEntry.InteriorRings = new List<List<PointDTO>>();
+                foreach (var interiorRing in entry.InteriorRings)
                 {
-                    newRing.InteriorRings.Add(ReduceRingPointsByZoomLevel(i, zoomLevel));
+                    newEntry.InteriorRings.Add(ReduceRingPointsByZoomLevel(interiorRing, zoomLevel));
                 }
 
-                resultShape.shapeList.Add(newRing);
+                resultShape.shapeList.Add(newEntry);
             }
             return resultShape;
         }
@@ -62,20 +62,19 @@ namespace PelvoZa.libSvBingMapsMultiShape
             int level = Convert.ToInt32(zoomLevel) - 1;
             if (level < 0 | level > roundByLevel.Length) throw new System.Exception("Invalid zoom level sent to ReduceRingPointsByZoomLevel");
             int roundTo = roundByLevel[level];
-            List<PointDTO> tempPointList = new List<PointDTO>();
+            List<PointDTO> roundedPointList = new List<PointDTO>();
             foreach (PointDTO p in pointlist)
             {
-                PointDTO tempPoint = new PointDTO();
+                PointDTO roundedPoint = new PointDTO();
                 // Snaps to the nearest multiple of one pixel's span in degrees, then rounds to the
                 // level's decimal places. Example at level 1: longitude 1.0 / 0.703125 ≈ 1.42,
                 // which rounds to 1, giving 0.703125, then 0.70 at 2 decimals.
-                tempPoint.longitude = System.Math.Round((Math.Round(p.longitude / lonPointsPerPixelPerLevel[level], 0) * lonPointsPerPixelPerLevel[level]), roundTo);
-                tempPoint.latitude = System.Math.Round((Math.Round(p.latitude / latPointsPerPixelPerLevel[level], 0) * latPointsPerPixelPerLevel[level]), roundTo);
-                tempPointList.Add(tempPoint);
+                roundedPoint.longitude = System.Math.Round((Math.Round(p.longitude / lonPointsPerPixelPerLevel[level], 0) * lonPointsPerPixelPerLevel[level]), roundTo);
+                roundedPoint.latitude = System.Math.Round((Math.Round(p.latitude / latPointsPerPixelPerLevel[level], 0) * latPointsPerPixelPerLevel[level]), roundTo);
+                roundedPointList.Add(roundedPoint);
             }
 
-            List<PointDTO> resultPointList = ReducePoints(tempPointList, roundTo);
-            return resultPointList;
+            return ReducePoints(roundedPointList, roundTo);
         }
 
         /// <summary>
