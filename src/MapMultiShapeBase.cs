@@ -104,10 +104,9 @@ namespace PelvoZa.libSvBingMapsMultiShape
                     if ((pendingUpdate & ProjectionUpdateLevel.Full) == ProjectionUpdateLevel.Full && Vertices.Count > 0 && Vertices[0].Count > 0)
                     {
                         List<PointCollection> pointsList = new List<PointCollection>();
-                        List<PointCollection> projectedPointsList = new List<PointCollection>();
                         // Running minimum of X and Y across every ring, i.e. the bounding box's
                         // top-left corner.
-                        Point projection = new Point(double.MaxValue, double.MaxValue);
+                        Point boundsTopLeft = new Point(double.MaxValue, double.MaxValue);
 
                         foreach (LocationCollection vertices in Vertices)
                         {
@@ -115,8 +114,8 @@ namespace PelvoZa.libSvBingMapsMultiShape
                             foreach (Point p in map.Mode.LocationToViewportPoint(vertices))
                             {
                                 // Compute in projection units.
-                                projection.X = Math.Min(projection.X, p.X);
-                                projection.Y = Math.Min(projection.Y, p.Y);
+                                boundsTopLeft.X = Math.Min(boundsTopLeft.X, p.X);
+                                boundsTopLeft.Y = Math.Min(boundsTopLeft.Y, p.Y);
                                 points.Add(p);
                             }
                             pointsList.Add(points);
@@ -128,13 +127,12 @@ namespace PelvoZa.libSvBingMapsMultiShape
                             for (int j = 0; j < pointsList[i].Count; j++)
                             {
                                 Point p = pointsList[i][j];
-                                pointsList[i][j] = new Point(p.X - projection.X, p.Y - projection.Y);
+                                pointsList[i][j] = new Point(p.X - boundsTopLeft.X, p.Y - boundsTopLeft.Y);
                             }
-                            projectedPointsList.Add(pointsList[i]);
                         }
 
                         // Update svShape Locations and Path.
-                        ProjectedPoints = projectedPointsList;
+                        ProjectedPoints = pointsList;
                     }
 
                     // The first vertex's current viewport position minus its local offset gives
